@@ -49,7 +49,7 @@ public class UIRouletteIcon : MonoBehaviour
         {
             freespinTimer.SetActive(true);
         }
-        else if(freespinTimer.activeSelf && rouletteController.freespinCount > 0)
+        else if(freespinTimer.activeSelf && rouletteController.freespinCount >= rouletteController.freespinMaxCounter)
         {
             freespinTimer.SetActive(false);
         }
