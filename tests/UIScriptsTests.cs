@@ -3,12 +3,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job, through the scripts as the example's Scene joins them, then the rules they rest on.
-public class JobTests
+// Runs the scripts as the example's Scene joins them.
+public class UIScriptsTests
 {
     Scene scene = new Scene();
 
-    public JobTests()
+    public UIScriptsTests()
     {
         Engine.RunFrame();
     }
