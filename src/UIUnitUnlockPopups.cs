@@ -17,7 +17,7 @@ public class UIUnitUnlockPopups : MonoBehaviour
     
 
     // --- private ---
-    private UIUnitsTechnology uiUnitsTecnology;
+    private UIUnitsTechnology uiUnitsTechnology;
 
     private System.Collections.Generic.Dictionary<UnitType, UnlockGenericData[]> popupTable;
 
@@ -39,9 +39,9 @@ public class UIUnitUnlockPopups : MonoBehaviour
     #region private methods
     void Start()
     {   
-        uiUnitsTecnology = GetComponent<UIUnitsTechnology>();
+        uiUnitsTechnology = GetComponent<UIUnitsTechnology>();
 
-        uiUnitsTecnology.onUnitUpgrade.AddCallback(TryShowPopup);
+        uiUnitsTechnology.onUnitUpgrade.AddCallback(TryShowPopup);
 
         // Built in Start from the inspector arrays, so changing those arrays after Start has no
         // effect on the table.
@@ -80,7 +80,7 @@ public class UIUnitUnlockPopups : MonoBehaviour
         // A null or empty unlocks list skips straight to restoring closeAvailable.
         if (currentData.unlocks != null && currentIndex < currentData.unlocks.Length)
         {
-            uiUnitsTecnology.closeAvailable = false;
+            uiUnitsTechnology.closeAvailable = false;
 
 
             var popup = Instantiate(popupPrefab);
@@ -94,7 +94,7 @@ public class UIUnitUnlockPopups : MonoBehaviour
         }
         else
         {
-            uiUnitsTecnology.closeAvailable = true;
+            uiUnitsTechnology.closeAvailable = true;
             currentData = null;
         }
     }
@@ -105,7 +105,7 @@ public class UIUnitUnlockPopups : MonoBehaviour
 
     void OnDestroy()
     {
-        uiUnitsTecnology.onUnitUpgrade.RemoveCallback(TryShowPopup, false);
+        uiUnitsTechnology.onUnitUpgrade.RemoveCallback(TryShowPopup, false);
     }
     #endregion
 }
